@@ -161,7 +161,7 @@ public class AwardTKC : MonoBehaviour
 			UnityEngine.Object.Destroy(base.gameObject);
 			return;
 		}
-		AudioManagerScript.getInstance().playNewShip();
+		TKC.AudioManagerScript.getInstance().playNewShip();
 		PanelGameTKC.award = base.gameObject;
 		PlayerPrefs.SetInt("tkc_ship" + base.gameObject.name.Substring(5, 1), 1);
 		this.isActivity = false;

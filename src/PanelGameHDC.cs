@@ -74,7 +74,7 @@ public class PanelGameHDC : MonoBehaviour
 
         UnityControl.SendShowTableScreen(TableScreenEnum.MAP.ToString());
 
-        AudioManagerScript.getInstance().playBGMap(true);
+        HDC.AudioManagerScript.getInstance().playBGMap(true);
         keyMonitor.getInstance().CurrentReceiver = gameObject;
         // Each anchor is forced to its screen position once and then disabled, so the tweens below
         // can move the object without the anchor snapping it back.
@@ -181,7 +181,7 @@ public class PanelGameHDC : MonoBehaviour
     private void onShip(tk2dUIItem ship)
     {
 
-        AudioManagerScript.getInstance().playButton();
+        HDC.AudioManagerScript.getInstance().playButton();
         // The boat number is the single digit at index 4 of the item name, so names must look like
         // "shipN" with N from 1 to 9.
         int shipN = int.Parse(ship.gameObject.name.Substring(4, 1));
@@ -227,7 +227,7 @@ public class PanelGameHDC : MonoBehaviour
 
     private void onColor(tk2dUIItem item)
     {
-        AudioManagerScript.getInstance().playSelectColor();
+        HDC.AudioManagerScript.getInstance().playSelectColor();
         Color color = item.GetComponent<tk2dSprite>().color;
         // Every boat found under "land1" to "land6" gets the new pen colour, not just the one
         // being painted; missing boats or painters are skipped.
@@ -250,7 +250,7 @@ public class PanelGameHDC : MonoBehaviour
 
     private void onButtonR()
     {
-        AudioManagerScript.getInstance().playButton();
+        HDC.AudioManagerScript.getInstance().playButton();
         LockScreen.getInstance().lockAll();
         buttonR.GetComponent<tk2dButton>().enabled = false;
         buttonL.GetComponent<tk2dButton>().enabled = false;
@@ -286,7 +286,7 @@ public class PanelGameHDC : MonoBehaviour
 
     private void onButtonL()
     {
-        AudioManagerScript.getInstance().playButton();
+        HDC.AudioManagerScript.getInstance().playButton();
         LockScreen.getInstance().lockAll();
         buttonR.GetComponent<tk2dButton>().enabled = false;
         buttonL.GetComponent<tk2dButton>().enabled = false;
@@ -320,7 +320,7 @@ public class PanelGameHDC : MonoBehaviour
 
     private void onButtonRight()
     {
-        AudioManagerScript.getInstance().playButton();
+        HDC.AudioManagerScript.getInstance().playButton();
         // The colour swatches slide away and the boat shrinks back as the map panel slides in over
         // a dark backdrop at alpha 178/255.
         state = 2;
@@ -338,7 +338,7 @@ public class PanelGameHDC : MonoBehaviour
     }
     private void onButtonLeft()
     {
-        AudioManagerScript.getInstance().playButton();
+        HDC.AudioManagerScript.getInstance().playButton();
         LockScreen.getInstance().lockAll();
         buttonR.transform.DOLocalMoveX(-2, 0.4f).SetRelative();
         buttonL.transform.DOLocalMoveX(2, 0.4f).SetRelative().OnComplete(delegate ()
@@ -360,7 +360,7 @@ public class PanelGameHDC : MonoBehaviour
 
     private void onButtonHome()
     {
-        AudioManagerScript.getInstance().playButton();
+        HDC.AudioManagerScript.getInstance().playButton();
 
         Application.LoadLevel("hdc_home");
     }
@@ -387,7 +387,7 @@ public class PanelGameHDC : MonoBehaviour
     private void onButtonMap(tk2dUIItem button)
     {
         int mapNum = int.Parse(button.gameObject.name.Substring(3, 1));
-        AudioManagerScript.getInstance().playButton();
+        HDC.AudioManagerScript.getInstance().playButton();
         if (PlayerPrefs.GetInt("hdc_map" + mapNum, 0) == 0)
         {
 
@@ -405,7 +405,7 @@ public class PanelGameHDC : MonoBehaviour
         {
             // Ads are switched off before the boat sails so none shows during the scene change.
             ADControl.getInstance().IsCanShowRest = false;
-            AudioManagerScript.getInstance().playBee();
+            HDC.AudioManagerScript.getInstance().playBee();
             ExchangeHDC.mapNum = mapNum;
 
             panelSelectMap.transform.DOLocalMoveX(-11, 0.8f).SetEase(Ease.InBack).OnComplete(delegate ()

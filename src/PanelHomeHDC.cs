@@ -31,7 +31,7 @@ public class PanelHomeHDC : MonoBehaviour
     private void init()
     {
          
-        AudioManagerScript.getInstance().playBGMap(true);
+        HDC.AudioManagerScript.getInstance().playBGMap(true);
       
         UnityControl.SendShowTableScreen(TableScreenEnum.HOME.ToString());
 
@@ -52,12 +52,12 @@ public class PanelHomeHDC : MonoBehaviour
 
                Application.LoadLevel("hdc_map");
            });
-        AudioManagerScript.getInstance().playButton();
+        HDC.AudioManagerScript.getInstance().playButton();
         buttonStart.GetComponent<BoxCollider>().enabled = false;
     }
     private void onQuit()
     {
-        AudioManagerScript.getInstance().playButton();
+        HDC.AudioManagerScript.getInstance().playButton();
         ADControl.getInstance().IsCanShowRest = false;
         ADControl.getInstance().IsShow = true;
         GameObject panelExit = GameObject.Instantiate(panelExitInstantiate) as GameObject;

@@ -75,12 +75,12 @@ public class PanelObstacleHDC : MonoBehaviour
 		//点击
 		void onTouchClick (tk2dUIItem item)
 		{
-				AudioManagerScript.getInstance ().playPaint (false);
+				HDC.AudioManagerScript.getInstance ().playPaint (false);
 		}
 		//点击下移动
 		void onTouchDown (tk2dUIItem item)
 		{
-				AudioManagerScript.getInstance ().playPaint (true);
+				HDC.AudioManagerScript.getInstance ().playPaint (true);
 				//记录下当前船的位置
 				touchShip = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 				if (item.gameObject.layer != LayerMask.NameToLayer (PaintLayerName))
@@ -119,7 +119,7 @@ public class PanelObstacleHDC : MonoBehaviour
 		//修改sprite区域
 		void onTouchUp (tk2dUIItem item)
 		{
-				AudioManagerScript.getInstance ().playPaint (false);
+				HDC.AudioManagerScript.getInstance ().playPaint (false);
 				Vector2 touchTempShip = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 				// A press and release at the same world point counts as a tap and is passed to the
 				// ship instead of being treated as a stroke.

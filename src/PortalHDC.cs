@@ -118,7 +118,7 @@ public class PortalHDC : MonoBehaviour {
 
 	//当船进入传输门的时候
 	public void getShip(GameObject ship){
-		AudioManagerScript.getInstance ().playPortal1 ();
+		HDC.AudioManagerScript.getInstance ().playPortal1 ();
 		if (arrow != null) {
 			//先都取消其他遮挡
 			Messenger.Broadcast<bool, GameObject> ("onGetShip", false, arrow);
@@ -150,7 +150,7 @@ public class PortalHDC : MonoBehaviour {
 				// so it faces the way it leaves.
 				if(portalOut.transform.position.x>=posOut.transform.position.x)
 					nextScale=-nextScale;
-				AudioManagerScript.getInstance().playPortal2();
+				HDC.AudioManagerScript.getInstance().playPortal2();
 				ship.transform.DOScale (new Vector3 (nextScale, scale, 1), 0.5f).OnComplete (delegate(){
 					// Portal colliders are ignored again against the body collider, so the ship
 					// does not collide with either ring on the way out.
@@ -177,7 +177,7 @@ public class PortalHDC : MonoBehaviour {
 		if (arrow == null) {
 			Messenger.Broadcast<bool> ("onArrow", false);
 		}
-		AudioManagerScript.getInstance().playPortal1 ();
+		HDC.AudioManagerScript.getInstance().playPortal1 ();
 		Transform temp = ship.transform.parent;
 		float scale = ship.transform.localScale.y;
 		ship.transform.parent = portalOut.transform.Find ("t");//依附效果
@@ -196,7 +196,7 @@ public class PortalHDC : MonoBehaviour {
 				float nextScale = scale;
 				if(portalIn.transform.position.x>=posIn.transform.position.x)
 					nextScale=-nextScale;
-				AudioManagerScript.getInstance().playPortal2();
+				HDC.AudioManagerScript.getInstance().playPortal2();
 				//复原
 				ship.transform.DOScale (new Vector3 (nextScale, scale, 1), 0.5f).OnComplete (delegate(){
 					Physics2D.IgnoreCollision (portalIn.GetComponent<CircleCollider2D> (), ship.GetComponent<ShipHDC> ().getBodyGOCollider2D ());
@@ -227,7 +227,7 @@ public class PortalHDC : MonoBehaviour {
 	//获得钥匙
 	public void getKey(GameObject ship,GameObject keyTarget){
 		Messenger.Broadcast ("onGetKey");
-		AudioManagerScript.getInstance ().playKey ();
+		HDC.AudioManagerScript.getInstance ().playKey ();
 		isArrow = false;
 		// The renamed wave is the flag that freeShip reads to keep arrow checks off for this
 		// portal.

@@ -59,7 +59,7 @@ public class RewardHDC : MonoBehaviour {
 
 	//奖励飞向船
 	public void getShip(GameObject ship,GameObject rewardTarget){
-		AudioManagerScript.getInstance ().playReward ();
+		HDC.AudioManagerScript.getInstance ().playReward ();
 		reward.transform.DOKill ();
 		// The reward is detached and its loop tweens killed before it rises, so the holder's
 		// offset and the bobbing do not fight the flight.

@@ -1,0 +1,7 @@
+// Stand-in for xLua's LuaTable (a Lua table seen from C#); src only names it in delegate types.
+namespace XLua
+{
+    public class LuaTable
+    {
+    }
+}
