@@ -482,8 +482,9 @@ public class panelMapHDC : MonoBehaviour {
 		GameObject panelSuccess = (GameObject)Instantiate (panelSuccessInstantiate);
 		panelSuccess.transform.parent = Camera.main.transform;
 		panelSuccess.transform.localPosition = new Vector3(0, 0,2f);
-		// SendMessage calls init on the success panel by name with the game type as its only
-		// argument.
-		panelSuccess.SendMessage ("init",GAMETYPE.HDC);
+		// "next" leaves the level for the map choice, as the back key does after success.
+		panelSuccess.GetComponent<PanelSuccess> ().init (GAMETYPE.HDC, delegate(string paras) {
+			if (paras.Equals ("next")) onButtonHome ();
+		});
 	}
 }
