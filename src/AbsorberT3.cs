@@ -36,9 +36,9 @@ public class AbsorberT3 : Absorber
 		if (isSound && au != null) 
 		{
 			currentSpriteName = an.GetComponent<tk2dSprite>().CurrentSprite.name;
-			// Relies on the frame names shown above: character 12 must be a digit. A shorter name
+			// Relies on the frame names shown above: character 13 must be a digit. A shorter name
 			// makes Substring throw and a non-digit makes Parse throw.
-			currentSprite = float.Parse(currentSpriteName.Substring(12,1));
+			currentSprite = float.Parse(currentSpriteName.Substring(13,1));
 			// Maps frame digits 1 to 8 onto 0 to soundMax; the digit 5 gives 4/7 of soundMax.
 			au.volume = (currentSprite-1)/7*soundMax;
 		}

@@ -444,7 +444,7 @@ public class PanelGameHDC : MonoBehaviour
             }
             // Painting ends before the boat leaves, and its lock child is removed because the boat
             // now moves on alone.
-            currentRealShip.GetComponent<Painter>().setPaint(true);
+            currentRealShip.GetComponent<Painter>().setPaint(false);
             currentRealShip.GetComponent<Painter>().destroy();
             Destroy(currentRealShip.transform.Find("lock").gameObject);
         }

@@ -225,7 +225,7 @@ namespace HDC
 				hahaNum =Random.Range(1,4);
 				m_AudioEffect.clip = hahas[hahaNum-1];
 				m_AudioEffect.loop = false;
-				if(Exchange.isEffect)
+				if(ExchangeHDC.isEffect)
 					m_AudioEffect.Play();
 				// A no-op scale tween on Z serves as a timer lasting the clip length.
 				gameObject.transform.DOScaleZ(1,m_AudioEffect.clip.length).OnComplete(()=>{

@@ -423,7 +423,7 @@ namespace TKC
 				}
 				this.m_AudioEffect.clip = this.hahas[this.hahaNum - 1];
 				this.m_AudioEffect.loop = false;
-				if (Exchange.isEffect)
+				if (ExchangeTKC.isEffect)
 				{
 					this.m_AudioEffect.Play();
 				}
