@@ -8,11 +8,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute
-    {
-    }
-
     public class Object
     {
         internal bool destroyed;
@@ -218,11 +213,6 @@ namespace UnityEngine
             set { owner.name = value; }
         }
 
-        public string tag
-        {
-            get { return owner.tag; }
-        }
-
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();
@@ -297,11 +287,6 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopAllCoroutines()
-        {
-            coroutines.Clear();
-        }
-
         public void Invoke(string methodName, float time)
         {
             invocations.Add(new Host.Invocation { method = methodName, at = Time.time + time, rate = -1 });
@@ -315,11 +300,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             invocations.RemoveAll(i => i.method == methodName);
-        }
-
-        public void CancelInvoke()
-        {
-            invocations.Clear();
         }
     }
 
@@ -377,11 +357,6 @@ namespace UnityEngine
             p.children.Add(this);
         }
 
-        public Transform root
-        {
-            get { return parentTransform == null ? this : parentTransform.root; }
-        }
-
         public Vector3 localEulerAngles
         {
             get { return new Vector3(Host.Wrap(euler.x), Host.Wrap(euler.y), Host.Wrap(euler.z)); }
@@ -398,11 +373,6 @@ namespace UnityEngine
             get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return parentTransform == null ? localEulerAngles : rotation.eulerAngles; }
-        }
-
         public Vector3 lossyScale
         {
             get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
@@ -417,16 +387,6 @@ namespace UnityEngine
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
-        }
-
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
         }
 
         public Vector3 TransformPoint(Vector3 point)

@@ -537,7 +537,7 @@ namespace UnityEngine
                 {
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly)
+                        if (f.IsPublic && !typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly)
                         {
                             f.SetValue(dst, Remap(f.GetValue(src), map));
                         }

@@ -40,11 +40,6 @@ namespace UnityEngine
             return button == 0 && up;
         }
 
-        public static bool GetMouseButton(int button)
-        {
-            return button == 0 && held;
-        }
-
         public static bool GetKeyDown(KeyCode key)
         {
             return keys.Contains(key);
