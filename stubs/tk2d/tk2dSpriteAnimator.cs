@@ -4,11 +4,10 @@ using UnityEngine;
 
 public class tk2dSpriteAnimator : MonoBehaviour
 {
-    // Set by the host: the clips this animator knows, the clip PlayFromFrame(int) starts when none
-    // has played yet, and whether that clip starts by itself.
+    // Set by the host: the clips this animator knows, and the clip PlayFromFrame(int) starts when none
+    // has played yet.
     public List<tk2dSpriteAnimationClip> clips = new List<tk2dSpriteAnimationClip>();
     public string defaultClipName = "";
-    public bool playAutomatically;
 
     public System.Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> AnimationCompleted;
     public System.Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip, int> AnimationEventTriggered;
@@ -23,14 +22,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
     public int CurrentFrame
     {
         get { return frame; }
-    }
-
-    void Start()
-    {
-        if (playAutomatically && !playing)
-        {
-            PlayFromFrame(defaultClipName, 0);
-        }
     }
 
     public void Play(string name)
