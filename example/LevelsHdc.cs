@@ -230,10 +230,12 @@ public static partial class Scenes
         return go;
     }
 
-    /// <summary>An animated button whose click sends "onName" (rabbit1: onRabbit1) to target.</summary>
+    /// <summary>An animated sprite button whose click sends "onName" (rabbit1: onRabbit1) to target.</summary>
     private static GameObject Tap(string name, Transform parent, float x, GameObject target, string clips)
     {
-        return Anim(Button(name, parent, x, 0, target, "on" + char.ToUpper(name[0]) + name.Substring(1)), clips).gameObject;
+        GameObject go = Button(name, parent, x, 0, target, "on" + char.ToUpper(name[0]) + name.Substring(1));
+        go.AddComponent<tk2dSprite>();
+        return Anim(go, clips).gameObject;
     }
 
     private static GameObject Arrow(string name, GameObject target, tk2dCameraAnchor.Anchor at, float dx, string method)

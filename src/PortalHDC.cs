@@ -164,6 +164,7 @@ public class PortalHDC : MonoBehaviour {
 						if (arrow == null) {
 							Messenger.Broadcast<bool> ("onArrow", true);
 						}
+						else Messenger.Broadcast<bool, GameObject> ("onGetShip", true, arrow);
 					});
 					Vector3 camPos1 = ship.GetComponent<ShipHDC> ().getCameraEdge (new Vector2 (posOut.transform.position.x, posOut.transform.position.y));
 					Camera.main.transform.DOMove (camPos1, 0.5f);

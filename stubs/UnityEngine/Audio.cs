@@ -43,6 +43,21 @@ namespace UnityEngine
         {
             started = -1f;
         }
+
+        /// <summary>Each frame: a source whose clip has played to its end (not looping) stops.</summary>
+        internal static void Settle()
+        {
+            foreach (GameObject go in Host.objects)
+            {
+                foreach (AudioSource source in go.components.OfType<AudioSource>())
+                {
+                    if (source.started >= 0f && !source.isPlaying)
+                    {
+                        source.Stop();
+                    }
+                }
+            }
+        }
     }
 
     public class AudioListener : Behaviour

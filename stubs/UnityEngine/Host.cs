@@ -184,6 +184,7 @@ namespace UnityEngine
                     }
                 }
             }
+            AudioSource.Settle();
             Renderer.UpdateVisibility();
             FlushDestroys();
             if (pendingLevel != null)
