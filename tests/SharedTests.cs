@@ -20,10 +20,7 @@ public class SharedTests
 
     internal static void Tap(GameObject go)
     {
-        Vector3 at = Camera.main.WorldToScreenPoint(go.transform.position);
-        Host.PointerDown(at);
-        Host.PointerUp(at);
-        Host.Step(2);
+        HdcLevelTests.Tap(go.transform.position);
     }
 
     static PanelExit Exit(string type, List<string> heard)

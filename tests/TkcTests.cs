@@ -15,10 +15,7 @@ public class TkcTests
 
     static void Click(string path)
     {
-        Vector3 at = Camera.main.WorldToScreenPoint(GameObject.Find(path).transform.position);
-        Host.PointerDown(at);
-        Host.PointerUp(at);
-        Host.Step(2);
+        HdcLevelTests.Tap(GameObject.Find(path).transform.position);
     }
 
     [Fact]

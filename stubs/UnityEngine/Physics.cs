@@ -335,6 +335,7 @@ namespace UnityEngine
                 }
             }
             HashSet<(Collider2D, Collider2D)> blocked = new HashSet<(Collider2D, Collider2D)>();
+            List<Collider2D> solids = All<Collider2D>().Where(c => !c.isTrigger).ToList();
             foreach (GameObject go in Host.objects.Where(o => o.live).ToArray())
             {
                 Rigidbody2D body = go.GetComponent<Rigidbody2D>();
@@ -344,7 +345,6 @@ namespace UnityEngine
                 }
                 Vector3 before = go.transform.position;
                 go.transform.position = before + (Vector3)(body.velocity * dt);
-                List<Collider2D> solids = All<Collider2D>().Where(c => !c.isTrigger).ToList();
                 foreach (Collider2D mine in solids.Where(c => c.Body == body))
                 {
                     foreach (Collider2D other in solids.Where(c => c.Body != body && !Physics2D.Ignores(mine, c)))
