@@ -96,8 +96,10 @@ public class PanelHomeTKC : MonoBehaviour
             keyMonitor.getInstance().CurrentReceiver = null;
             TKC.AudioManagerScript.getInstance().muteEffect();
             // After a successful mini game the handlers are dropped so this screen stops reacting
-            // while the other game runs. HomeButtonCallBack stays subscribed here.
+            // while the other game runs.
             ADControl.getInstance().MiniGameCallBack -= new ADControl.miniGame(onMiniGame);
+
+            ADControl.getInstance().HomeButtonCallBack -= new ADControl.homeButton(onHomeButton);
 
             ADControl.getInstance().IconShowCallBack -= new ADControl.iconShow(onIconShow);
 

@@ -134,6 +134,8 @@ public class panelMapHDC : MonoBehaviour {
 		ADControl.getInstance ().IsCanShowRest = false;
 		ADControl.getInstance ().IsShow = true;
 		GameObject panelExit = (GameObject)Instantiate (panelExitInstantiate);
+		panelExit.transform.parent = Camera.main.transform;
+		panelExit.transform.localPosition = new Vector3(0, 0, 1.5f);
 		panelExit.GetComponent<PanelExit> ().initDelegate ("xiuxi", delegate(string paras) {
 			if (paras.Equals ("quit")) {
 				Destroy (panelExit);

@@ -372,6 +372,10 @@ public class HdcLevelTests
         GameObject rest = GameObject.Find("panelExit(Clone)");
         Assert.Equal("exit_xiuxi", rest.GetComponent<PanelExit>().bg.GetComponent<tk2dSprite>().spriteName);
         Assert.True(ad.IsShow);
+        Assert.NotEqual(Vector2.zero, (Vector2)Camera.main.transform.position);
+        Vector3 quit = Camera.main.WorldToScreenPoint(rest.transform.Find("buttonQuit").position);
+        Assert.InRange(quit.x, 0, Screen.width);
+        Assert.InRange(quit.y, 0, Screen.height);
         float x = Ship.transform.position.x;
         Host.Seconds(1);
         Assert.Equal(x + 1, Ship.transform.position.x, 2);

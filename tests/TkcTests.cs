@@ -54,6 +54,7 @@ public class TkcTests
         Assert.Equal(GameObject.Find("PanelHomeTKC"), keyMonitor.getInstance().CurrentReceiver);
         ADControl.getInstance().MiniGameCallBack("success");
         Assert.Null(ADControl.getInstance().PanelRestShowCallBack);
+        Assert.Null(ADControl.getInstance().HomeButtonCallBack);
         Click("PanelHomeTKC/buttonStart");
         Host.Seconds(0.5f);
         Assert.Equal(2, maps);
