@@ -35,27 +35,13 @@ public static class Program
                         Console.WriteLine("no object " + w[1]);
                         break;
                     }
-                    Vector3 at = Camera.main.WorldToScreenPoint(target.transform.position);
-                    Host.PointerDown(at);
-                    Host.PointerUp(at);
-                    Host.Step(2);
+                    Tap(target.transform.position);
                     break;
                 case "tap":
-                    Vector3 tap = Screen(F(w[1]), F(w[2]));
-                    Host.PointerDown(tap);
-                    Host.PointerUp(tap);
-                    Host.Step(2);
+                    Tap(new Vector3(F(w[1]), F(w[2]), 0));
                     break;
                 case "drag":
-                    Vector3 from = Screen(F(w[1]), F(w[2]));
-                    Vector3 to = Screen(F(w[3]), F(w[4]));
-                    Host.PointerDown(from);
-                    for (int i = 1; i <= 10; i++)
-                    {
-                        Host.PointerMove(Vector3.Lerp(from, to, i / 10f));
-                    }
-                    Host.PointerUp(to);
-                    Host.Step(12);
+                    Drag(new Vector3(F(w[1]), F(w[2]), 0), new Vector3(F(w[3]), F(w[4]), 0));
                     break;
                 case "key":
                     Host.Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
@@ -101,9 +87,25 @@ public static class Program
         return float.Parse(s, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>tap and drag take world coordinates; the pointer is at their place on the screen.</summary>
-    private static Vector3 Screen(float x, float y)
+    /// <summary>The pointer goes down and up at a world point's place on the screen.</summary>
+    public static void Tap(Vector3 world)
     {
-        return Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
+        Vector3 at = Camera.main.WorldToScreenPoint(world);
+        Host.PointerDown(at);
+        Host.PointerUp(at);
+        Host.Step(2);
+    }
+
+    /// <summary>A ten-step drag between two world points' places on the screen.</summary>
+    public static void Drag(Vector3 fromWorld, Vector3 toWorld)
+    {
+        Vector3 from = Camera.main.WorldToScreenPoint(fromWorld), to = Camera.main.WorldToScreenPoint(toWorld);
+        Host.PointerDown(from);
+        for (int i = 1; i <= 10; i++)
+        {
+            Host.PointerMove(Vector3.Lerp(from, to, i / 10f));
+        }
+        Host.PointerUp(to);
+        Host.Step(12);
     }
 }

@@ -40,19 +40,11 @@ public class HdcLevelTests
         P = GameObject.Find("panelMap").GetComponent<panelMapHDC>();
     }
 
-    internal static void Tap(Vector2 at)
-    {
-        Vector3 screen = Camera.main.WorldToScreenPoint(at);
-        Host.PointerDown(screen);
-        Host.PointerUp(screen);
-        Host.Step(2);
-    }
-
     /// <summary>Taps the map 2.5 units from the boat towards (x, y), inside the view.</summary>
     static void Steer(float x, float y)
     {
         Vector2 boat = Ship.transform.position;
-        Tap(boat + (new Vector2(x, y) - boat).normalized * 2.5f);
+        Program.Tap(boat + (new Vector2(x, y) - boat).normalized * 2.5f);
     }
 
     internal static void Until(Func<bool> done, float seconds = 30)
@@ -74,11 +66,6 @@ public class HdcLevelTests
         Host.Seconds(2.5f);
         Steer(0, 0);
         Until(() => Ship.IsSuccess());
-    }
-
-    static void Click(GameObject go)
-    {
-        Tap(go.transform.position);
     }
 
     [Fact]
@@ -184,14 +171,8 @@ public class HdcLevelTests
 
     static void Drag(float x1, float x2, float y)
     {
-        Vector3 from = Camera.main.WorldToScreenPoint(new Vector3(x1, y, 0)), to = Camera.main.WorldToScreenPoint(new Vector3(x2, y, 0));
-        Host.PointerDown(from);
-        for (int i = 1; i <= 10; i++)
-        {
-            Host.PointerMove(Vector3.Lerp(from, to, i / 10f));
-        }
-        Host.PointerUp(to);
-        Host.Step(13);
+        Program.Drag(new Vector3(x1, y, 0), new Vector3(x2, y, 0));
+        Host.Step();
     }
 
     [Fact]
@@ -238,7 +219,7 @@ public class HdcLevelTests
         foreach (int clear in new[] { 3310, 3314 })
         {
             tex.SetPixels(0, 0, 60, 60, Enumerable.Range(0, 3600).Select(i => new Color(1, 1, 1, i < clear ? 0 : 1)).ToArray(), 0);
-            Tap(at);
+            Program.Tap(at);
             Near((at - Ship.transform.position).normalized, Ship.body.velocity, 0.02f);
             Assert.Equal(clear < 3312, obs != null);
         }
@@ -294,10 +275,10 @@ public class HdcLevelTests
         Assert.StartsWith("monkey", item.monkey.GetComponent<tk2dSprite>().spriteName);
 
         Until(() => Ship.transform.position.y > 11.2f);
-        Click(item.dishu2);
+        SharedTests.Tap(item.dishu2);
         Assert.StartsWith("dishu", item.dishu2.GetComponent<tk2dSprite>().spriteName);
         Assert.Equal("", item.dishu1.GetComponent<tk2dSprite>().spriteName);
-        Click(item.rabbit1);
+        SharedTests.Tap(item.rabbit1);
         Assert.StartsWith("rabbitMap2", item.rabbit1.GetComponent<tk2dSprite>().spriteName);
         Host.Seconds(0.5f);
         Assert.StartsWith("rabbitMap1", item.rabbit1.GetComponent<tk2dSprite>().spriteName);
@@ -330,7 +311,7 @@ public class HdcLevelTests
         Assert.Equal(Vector2.zero, Ship.body.velocity);
 
         UnityEngine.Random.InitState(1);
-        Click(panel.transform.Find("buttonRetry").gameObject);
+        SharedTests.Tap(panel.transform.Find("buttonRetry").gameObject);
         Host.Step();
         P = GameObject.Find("panelMap").GetComponent<panelMapHDC>();
         Assert.Equal("hdc_play1", Application.loadedLevelName);
@@ -338,7 +319,7 @@ public class HdcLevelTests
         Assert.False(Ship.IsSuccess());
         Near(P.mapEnter1.transform.position, Ship.transform.position, 0.2f);
         ToDoor();
-        Click(GameObject.Find("Main Camera/panelSuccess(Clone)/buttonNext"));
+        SharedTests.Tap(GameObject.Find("Main Camera/panelSuccess(Clone)/buttonNext"));
         Host.Step();
         Assert.Equal("hdc_map", Application.loadedLevelName);
         Assert.Null(ADControl.getInstance().PanelRestShowCallBack);
@@ -404,7 +385,7 @@ public class HdcLevelTests
 
         Host.Key(KeyCode.Escape);
         Host.Step(2);
-        Click(GameObject.Find("Main Camera/panelExit(Clone)/buttonQuit"));
+        SharedTests.Tap(GameObject.Find("Main Camera/panelExit(Clone)/buttonQuit"));
         Host.Step();
         Assert.Equal("hdc_map", Application.loadedLevelName);
         Assert.Null(ad.PanelRestShowCallBack);

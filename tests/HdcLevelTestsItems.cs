@@ -72,7 +72,7 @@ public class HdcLevelTestsItems
 
     static void TapOn(string path)
     {
-        Tap(Piece(path).position);
+        Program.Tap(Piece(path).position);
     }
 
     static bool Tappable(string path)

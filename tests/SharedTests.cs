@@ -20,7 +20,7 @@ public class SharedTests
 
     internal static void Tap(GameObject go)
     {
-        HdcLevelTests.Tap(go.transform.position);
+        Program.Tap(go.transform.position);
     }
 
     static PanelExit Exit(string type, List<string> heard)

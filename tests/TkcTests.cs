@@ -15,7 +15,7 @@ public class TkcTests
 
     static void Click(string path)
     {
-        HdcLevelTests.Tap(GameObject.Find(path).transform.position);
+        Program.Tap(GameObject.Find(path).transform.position);
     }
 
     [Fact]
