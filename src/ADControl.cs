@@ -156,16 +156,17 @@ public class ADControl
         set { 
             iconShowCallBack = value;
             
-            if (IconSprites.Count > 0)
+            string iconSrc = SafeCall_Return_string("getIconSrc", new object[] { });
+            if (IconSprites.ContainsKey(iconSrc))
             {
                 if (iconShowCallBack != null)
                 {
-                    iconShowCallBack(null);
+                    iconShowCallBack(IconSprites[iconSrc]);
                 }
             }
             else
             {
-                adControlInterface.getIconImage(SafeCall_Return_string("getIconSrc", new object[] { }));
+                adControlInterface.getIconImage(iconSrc);
             }
         }
         get 

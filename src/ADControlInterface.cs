@@ -63,6 +63,7 @@ public class ADControlInterface : MonoBehaviour
                     StartCoroutine(wait());
                 }
             }
+            startTimer();
         }
 	}
 
@@ -81,6 +82,7 @@ public class ADControlInterface : MonoBehaviour
 
 	private void startTimer()
 	{
+		stopTimer();
 		if (ADControl.getInstance().TouchTimeMax > 0)
 		{
 			InvokeRepeating("onShowExit", 0, 5f);
@@ -151,6 +153,10 @@ public class ADControlInterface : MonoBehaviour
             {
                 ADControl.getInstance().HomeButtonCallBack("leftBottom", texture);
             }      
+            if (ADControl.getInstance().IconShowCallBack != null)
+            {
+                ADControl.getInstance().IconShowCallBack(texture);
+            }
         }  
     }
     #endregion

@@ -49,8 +49,8 @@ public class AudioManagerScript
     //播放按钮声音
     public void playButton ()
     {
-        // Every effect call below is dropped while Exchange.isEffect is false; background music
-        // and the listener are not gated.
+        // Every effect call below is dropped while Exchange.isEffect is false, except loading the
+        // clips and stopping a sound; background music and the listener are not gated.
         if (Exchange.isEffect) {
             mainAudioScript.receiveButton ();
         }
@@ -134,7 +134,7 @@ public class AudioManagerScript
     // 做菜抖动不断播放
     public void playLu (bool isPlay)
     {
-        if (Exchange.isEffect) {
+        if (Exchange.isEffect || !isPlay) {
             mainAudioScript.playLu (isPlay);
         }
     }
@@ -165,11 +165,7 @@ public class AudioManagerScript
     // 设置声音集合
     public void setEffectCommon (AssetBundle bundle)
     {
-        // Clips load only if effects are on at this moment; otherwise the arrays keep whatever
-        // they held before.
-        if (Exchange.isEffect) {
-            mainAudioScript.setEffectCommon (bundle);
-        }
+        mainAudioScript.setEffectCommon (bundle);
     }
 
     // 播放有声音的动画
@@ -182,9 +178,7 @@ public class AudioManagerScript
 
     public void muteEffect ()
     {
-        if (Exchange.isEffect) {
-            mainAudioScript.muteEffect ();
-        }
+        mainAudioScript.muteEffect ();
     }
 
     // 舔嘴巴
@@ -197,9 +191,7 @@ public class AudioManagerScript
 
     public void stopHaha ()
     {
-        if (Exchange.isEffect) {
-            mainAudioScript.stopHaha ();
-        }
+        mainAudioScript.stopHaha ();
     }
     #endregion
 }

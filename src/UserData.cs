@@ -67,7 +67,7 @@ public class UserData
 			return PlayerPrefs.GetString("ss","0");
 		}
 		set{
-			PlayerPrefs.SetString("ss", "" );
+			PlayerPrefs.SetString("ss", value);
 		}
 
 	}

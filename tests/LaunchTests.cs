@@ -20,5 +20,7 @@ public class LaunchTests
         Assert.False(ExchangeTKC.isEffect);
         Assert.True(ExchangeTKC.isBGSound);
         Assert.Equal(1, PlayerPrefs.GetInt("omaBG", -1));
+        UserData.getInstance().LevelStarArray = "3,2,1";
+        Assert.Equal("3,2,1", UserData.getInstance().LevelStarArray);
     }
 }

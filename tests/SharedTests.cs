@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -147,6 +148,9 @@ public class SharedTests
         Host.Pause(true);
         Host.Pause(false);
         Assert.Equal(1, shown);
+        ADControl.getInstance().CurrentTouchTime = 0;
+        Host.Seconds(5.1f);
+        Assert.Equal(10f, ADControl.getInstance().CurrentTouchTime);
         ADControl.getInstance().PanelRestShowCallBack = null;
         Ad.SendMessage("relaxTimes", "900");
     }
@@ -180,6 +184,33 @@ public class SharedTests
         ADControl.getInstance().HomeButtonCallBack = report;
         Assert.True(downloading[url]);
         ADControl.getInstance().HomeButtonCallBack = null;
+    }
+
+    [Fact]
+    public void ADownloadedIconReachesTheIconCallbackWhichLaterGetsItFromTheCache()
+    {
+        Level();
+        string png = Path.Combine(Path.GetTempPath(), "shared_icon.png");
+        byte[] header = new byte[24];
+        new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }.CopyTo(header, 0);
+        header[19] = 194;
+        header[23] = 97;
+        File.WriteAllBytes(png, header);
+        var icons = new List<Sprite>();
+        try
+        {
+            ADControl.getInstance().IconShowCallBack = icons.Add;
+            Ad.GetComponent<ADControlInterface>().getIconImage("file://" + png);
+            Assert.Equal(194, icons.Single().texture.width);
+            ADControl.getInstance().IconSprites[ADControl.getInstance().SafeCall_Return_string("getIconSrc")] = icons[0];
+            ADControl.getInstance().IconShowCallBack = icons.Add;
+            Assert.Equal(new[] { icons[0], icons[0] }, icons);
+        }
+        finally
+        {
+            ADControl.getInstance().IconShowCallBack = null;
+            ADControl.getInstance().IconSprites.Clear();
+        }
     }
 
     [Fact]
