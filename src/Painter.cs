@@ -92,9 +92,9 @@ public class Painter : MonoBehaviour {
     /// </summary>
     void Update() {
 
-        // While an ad is shown or painting is off, presses are ignored, so isHand stays false and
-        // no stroke starts.
-        if (ADControl.getInstance().IsShow == true || !isPaint) return;
+        // While an ad is shown or painting is off, presses are ignored, so no stroke starts; only
+        // the release of a stroke already under way is still taken.
+        if ((ADControl.getInstance().IsShow == true || !isPaint) && !(isHand && Input.GetMouseButtonUp(0))) return;
 
         if (Input.GetMouseButtonDown(0)) {
             RaycastHit hit;

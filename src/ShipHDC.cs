@@ -128,14 +128,14 @@ public class ShipHDC : MonoBehaviour
             bc.isTrigger = true;
         }
 
-        // Read before the bob tween starts, so this is the resting height that portal and item
-        // handlers restore the hull to.
-        bodyGOposY = bodyGO.transform.localPosition.y;
-
         // Kill old tweens first so repeated init calls do not stack extra rotation and bob loops
         // on the hull.
         bodyGO.transform.DOKill(false);
         bodyGO.transform.localEulerAngles = new Vector3(0f, 0f, -5f);
+        bodyGO.transform.localPosition = new Vector3(0f, 0.98f, 0f);
+        // Read before the bob tween starts, so this is the resting height that portal and item
+        // handlers restore the hull to.
+        bodyGOposY = bodyGO.transform.localPosition.y;
         bodyGO.transform.DOLocalRotate(new Vector3(0f, 0f, 5f), 2.3f).SetEase(Ease.InOutQuad).SetLoops(-1, LoopType.Yoyo);
         // Relative move bobs the hull 0.1 above its current height and back, looping forever.
         bodyGO.transform.DOLocalMoveY(0.1f, 0.6f).SetRelative().SetEase(Ease.InOutQuad).SetLoops(-1, LoopType.Yoyo);
@@ -363,7 +363,7 @@ public class ShipHDC : MonoBehaviour
                     rewardList.Remove(other.transform.Find("wave/r").gameObject.GetComponent<MeshRenderer>());
                 }
             }
-            else if (other.gameObject.name.Equals("mapItem"))
+            else if (other.gameObject.name.StartsWith("mapItem"))
             {
                 if (mapItemList.Contains(other.gameObject.GetComponent<MeshRenderer>()))
                 {

@@ -68,6 +68,23 @@ public class SharedTestsAudio
         t.items = items;
         t.effects = effects;
         t.hahas = hahas;
+
+        items = a.items;
+        effects = a.effects;
+        hahas = a.hahas;
+        a.items = new AudioClip[22];
+        a.effects = new AudioClip[6];
+        a.hahas = new AudioClip[3];
+        ExchangeHDC.isEffect = false;
+        hdc.setEffectCommon(new AssetBundle(clips.ToArray()));
+        ExchangeHDC.isEffect = true;
+        hdc.playEffect(6);
+        Assert.Equal("6", a.m_AudioEffect.clip.name);
+        Assert.Equal("haha3", a.hahas[2].name);
+        hdc.muteEffect();
+        a.items = items;
+        a.effects = effects;
+        a.hahas = hahas;
     }
 
     [Theory]
@@ -108,7 +125,12 @@ public class SharedTestsAudio
             Host.Seconds(0.5f);
             Assert.False(effect.isPlaying);
         }
-        flag(true);
         stop();
+        flag(true);
+        for (int i = 0; i < 64; i++)
+        {
+            Host.Seconds(0.25f);
+            Assert.False(effect.isPlaying);
+        }
     }
 }

@@ -79,12 +79,7 @@ namespace HDC
 			if(ExchangeHDC.isEffect)
 				mainAudioScript.playSuccess();
 		}
-		/// <summary>
-		/// Clip loading also runs only when effects are on, so with effects off the item, effect
-		/// and haha arrays are never filled from the bundle.
-		/// </summary>
 		public void setEffectCommon(AssetBundle bundle){
-			if(ExchangeHDC.isEffect)
 			mainAudioScript.setEffectCommon (bundle);
 		}
 		
@@ -93,7 +88,6 @@ namespace HDC
 			mainAudioScript.playEffect (i);
 		}
 		public void muteEffect(){
-			if(ExchangeHDC.isEffect)
 			mainAudioScript.muteEffect ();
 		}
 		public void playHaha(){
@@ -101,7 +95,6 @@ namespace HDC
 			mainAudioScript.playHaha ();
 		}
 		public void stopHaha(){
-			if(ExchangeHDC.isEffect)
 			mainAudioScript.stopHaha ();
 		}
 	}
