@@ -72,6 +72,9 @@ public class AbsorberT1 : Absorber
                 if (wingstate == 0 || wingstate == 2)
                 {//开启舱门
                     other.gameObject.name = "laji_ready";
+                    // Queued at once, so a piece that enters and leaves during the opening does
+                    // not close the doors on this one.
+                    laji_toCollect.Add(other.gameObject);
                     wingstate = 1;
                     // Stops a running close before the open tween starts, so no late callback can
                     // set the state back to 0.

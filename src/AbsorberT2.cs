@@ -53,6 +53,9 @@ public class AbsorberT2 : Absorber
             if (wingstate == 0 || wingstate == 2)
             {//开启舱门
                 other.gameObject.name = "laji_ready";
+                    // Queued at once, so a piece that enters and leaves during the opening does
+                    // not close the doors on this one.
+                    laji_toCollect.Add(other.gameObject);
                     wingstate = 1;
                     wingL.transform.DOKill();
                     // Only the left door's tween carries the OnComplete, so the state changes

@@ -56,17 +56,19 @@ public class AbsorberT3 : Absorber
                     // cannot set the state to 0 during the opening.
                     an.AnimationCompleted = null;
                     other.gameObject.name = "laji_ready";
-                    wingstate = 1;
+                    // Queued at once, so a piece that enters and leaves during the opening does
+                    // not close the doors on this one.
+                    laji_toCollect.Add(other.gameObject);
                     an.Stop();
 
                     int fram = 1;
 
-                    // wingstate has just been set to 1, so neither branch here is taken and the
-                    // opening always starts from frame 1.
+                    // A closing door opens again from the frame that matches where it stands.
                     if (wingstate == 0)
                     { fram = 1; }
                     else if (wingstate == 2)
                     { fram = 7-an.CurrentFrame; }
+                    wingstate = 1;
                     an.AnimationCompleted = (a, c) =>
                     {
                         an.AnimationCompleted = null;
@@ -126,16 +128,15 @@ public class AbsorberT3 : Absorber
                     //强制关闭舱门 
 
                         an.AnimationCompleted = null;
-                        wingstate = 2;
                         //播动画。关闭
                         an.Stop();
                         int fram = 1;
-                        // wingstate has just been set to 2, so the close always starts from frame
-                        // 1.
+                        // A door still opening closes from the frame that matches where it stands.
                         if (wingstate == 3)
                         { fram = 1; }
                         else if (wingstate == 1)
                         { fram = 7-an.CurrentFrame; }
+                        wingstate = 2;
 
 
                         //关闭杠杆灯
@@ -175,16 +176,15 @@ public class AbsorberT3 : Absorber
         {
 
             an.AnimationCompleted = null;
-            wingstate = 2;
             //播动画。关闭
             an.Stop();
             int fram = 1;
-            // wingstate is already 2 here, so fram stays 1 and the close plays from its first
-            // frame.
+            // A door still opening closes from the frame that matches where it stands.
             if (wingstate == 3)
             { fram = 1; }
             else if (wingstate == 1)
             { fram = 7-an.CurrentFrame; }
+            wingstate = 2;
 
 
             //关闭杠杆灯
@@ -232,6 +232,7 @@ public class AbsorberT3 : Absorber
     {
         setActivity(false);
         //强制关闭舱门
+        an.AnimationCompleted = null;
         an.PlayFromFrame("ship5an_close",7);
         xi.SetActive(false);
 

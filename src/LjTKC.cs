@@ -274,9 +274,9 @@ public class LjTKC : MonoBehaviour {
 				Camera cam = Camera.main;
 				if (cam) {
 					Vector3 viewSpaceCenter = (transform.position - cam.transform.position).normalized;
-					// The angle from the camera's forward axis is compared with fieldOfView, which
-					// is the vertical full angle.
-					return Vector3.Angle (viewSpaceCenter, cam.transform.forward.normalized) < cam.fieldOfView;
+					// The angle from the camera's forward axis is compared with half of fieldOfView,
+					// which is the vertical full angle.
+					return Vector3.Angle (viewSpaceCenter, cam.transform.forward.normalized) < cam.fieldOfView / 2;
 				}
 				return false;
 			}

@@ -34,8 +34,10 @@ public class Panel321 : MonoBehaviour
 		keyMonitor.getInstance ().CurrentReceiver = this.gameObject;
 		this.gt = gt;
 		// 播放声音开始倒计时
+		// Only TKC has a countdown sound; the count itself runs for every game.
 		if (gt == GAMETYPE.TKC) {
 			TKC.AudioManagerScript.getInstance().play321(true);
+		}
 			count.transform.localScale = Vector3.zero;
 			count.GetComponent<tk2dSprite> ().SetSprite ("common_count3");
 			count.GetComponent<tk2dSprite> ().color = Color.white;
@@ -62,6 +64,5 @@ public class Panel321 : MonoBehaviour
 				});
 				});
 			});
-		}
 	}
 }

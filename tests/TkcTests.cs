@@ -199,6 +199,48 @@ public class TkcTests
     [InlineData(1)]
     [InlineData(2)]
     [InlineData(3)]
+    public void AFirstPieceIsStillPulledInWhenASecondEntersAndLeavesWhileTheDoorsOpen(int type)
+    {
+        UnityEngine.Random.InitState(7);
+        Absorber a = Play(type, -3, -1.5f, 0, 5, 5);
+        ship.velocity = new Vector3(6, 0, 0);
+        Host.Seconds(0.2f);
+        ship.velocity = Vector3.zero;
+        Assert.Equal(1, State(a));
+        pieces[1].transform.position = ship.transform.position;
+        Host.Step(2);
+        Assert.Equal("laji_ready", pieces[1].name);
+        pieces[1].transform.position = new Vector3(5, 5, 0);
+        Host.Step(2);
+        Assert.Equal(1, State(a));
+        Host.Seconds(1.5f);
+        Assert.False(pieces[0].gameObject.activeSelf);
+        Assert.Equal(1, panel.ljNum);
+    }
+
+    [Theory]
+    [InlineData(1)]
+    [InlineData(2)]
+    [InlineData(3)]
+    public void TheBlackHoleDuringTheOpeningLeavesTheDoorsShutAndFreesThePiece(int type)
+    {
+        UnityEngine.Random.InitState(3);
+        Absorber a = Play(type, -2, 0, 0);
+        ship.velocity = new Vector3(4, 0, 0);
+        Host.Seconds(0.3f);
+        ship.velocity = Vector3.zero;
+        Assert.Equal(1, State(a));
+        a.onShipByBlackHole();
+        Host.Seconds(1);
+        Assert.Equal(0, State(a));
+        Assert.False(a.transform.Find("wing/xi").gameObject.activeSelf);
+        Assert.Equal("laji_homeless", pieces[0].name);
+    }
+
+    [Theory]
+    [InlineData(1)]
+    [InlineData(2)]
+    [InlineData(3)]
     public void AddForceWidensTheAbsorberAndNormalForceRestoresIt(int type)
     {
         Absorber a = Play(type, 0, 1.4f, 1.5f);
@@ -369,8 +411,10 @@ public class TkcTests
         Assert.Null(GameObject.Find("award3"));
     }
 
-    [Fact]
-    public void TheCountdownShows321GoThenCallsThePanelAndGivesTheKeysBack()
+    [Theory]
+    [InlineData(GAMETYPE.TKC)]
+    [InlineData(GAMETYPE.HDC)]
+    public void TheCountdownShows321GoThenCallsThePanelAndGivesTheKeysBack(GAMETYPE gt)
     {
         Panel321 p = null;
         Caller game = null;
@@ -381,7 +425,7 @@ public class TkcTests
             p.count = Scenes.Sprite("count", p.transform);
         });
         keyMonitor.getInstance().CurrentReceiver = game.gameObject;
-        p.init(game.gameObject, "onBegin", GAMETYPE.TKC, 90);
+        p.init(game.gameObject, "onBegin", gt, 90);
         tk2dSprite count = p.count.GetComponent<tk2dSprite>();
         string shown = "";
         for (int f = 0; f < 234; f++)
