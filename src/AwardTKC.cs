@@ -30,23 +30,23 @@ public class AwardTKC : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		float num = UnityEngine.Random.Range(-PanelGameTKC.mapW / 2f + 2f, PanelGameTKC.mapW / 2f - 2f);
-		float num2 = UnityEngine.Random.Range(-PanelGameTKC.mapH / 2f + 2f, PanelGameTKC.mapH / 2f - 2f);
-		Vector3 a = new Vector3(num, num2, 0f);
-		this.body.velocity = a.normalized * this.shipSpeed;
+		float targetX = UnityEngine.Random.Range(-PanelGameTKC.mapW / 2f + 2f, PanelGameTKC.mapW / 2f - 2f);
+		float targetY = UnityEngine.Random.Range(-PanelGameTKC.mapH / 2f + 2f, PanelGameTKC.mapH / 2f - 2f);
+		Vector3 target = new Vector3(targetX, targetY, 0f);
+		this.body.velocity = target.normalized * this.shipSpeed;
 		// Vector2.Angle gives 0..180 with no sign, so the sign is flipped when the target lies to
 		// the right, turning the nose clockwise.
-		float num3 = Vector2.Angle(a, Vector2.up);
-		if (a.x > this.body.transform.position.x)
+		float angle = Vector2.Angle(target, Vector2.up);
+		if (target.x > this.body.transform.position.x)
 		{
-			num3 = 0f - num3;
+			angle = -angle;
 		}
-		base.transform.localEulerAngles = new Vector3(0f, 0f, num3);
+		transform.localEulerAngles = new Vector3(0f, 0f, angle);
 		// Keeps the scale set in the editor for the capture pop-up, then draws the ship at 1 while
 		// it roams.
 		this.saveScale = this.bodyGO.transform.localScale.x;
 		this.bodyGO.transform.localScale = new Vector3(1f, 1f, 1f);
-		this.reflesh();
+		this.refresh();
 	}
 
 	/// <summary>
@@ -62,26 +62,26 @@ public class AwardTKC : MonoBehaviour
 			{
 				if (this.body.velocity.y > 0f)
 				{
-					this.onTouch(this.body.transform.position + new Vector3(this.body.velocity.x, 0f - this.body.velocity.y, 0f));
+					this.onTouch(this.body.transform.position + new Vector3(this.body.velocity.x, -this.body.velocity.y, 0f));
 				}
 			}
 			else if (other.gameObject.name.Equals("edgeDown"))
 			{
 				if (this.body.velocity.y < 0f)
 				{
-					this.onTouch(this.body.transform.position + new Vector3(this.body.velocity.x, 0f - this.body.velocity.y, 0f));
+					this.onTouch(this.body.transform.position + new Vector3(this.body.velocity.x, -this.body.velocity.y, 0f));
 				}
 			}
 			else if (other.gameObject.name.Equals("edgeLeft"))
 			{
 				if (this.body.velocity.x < 0f)
 				{
-					this.onTouch(this.body.transform.position + new Vector3(0f - this.body.velocity.x, this.body.velocity.y, 0f));
+					this.onTouch(this.body.transform.position + new Vector3(-this.body.velocity.x, this.body.velocity.y, 0f));
 				}
 			}
 			else if (other.gameObject.name.Equals("edgeRight") && this.body.velocity.x > 0f)
 			{
-				this.onTouch(this.body.transform.position + new Vector3(0f - this.body.velocity.x, this.body.velocity.y, 0f));
+				this.onTouch(this.body.transform.position + new Vector3(-this.body.velocity.x, this.body.velocity.y, 0f));
 			}
 		}
 	}
@@ -90,14 +90,14 @@ public class AwardTKC : MonoBehaviour
 	/// The Z-scale tween on timer is used purely as a 3 to 5 second delay; afterwards the ship
 	/// turns toward a new random point inside the map.
 	/// </summary>
-	private void reflesh()
+	private void refresh()
 	{
 		this.timer.transform.DOKill(false);
 		this.timer.transform.DOScaleZ(1f, UnityEngine.Random.Range(3f, 5f)).OnComplete(delegate
 		{
-			float num = UnityEngine.Random.Range(-PanelGameTKC.mapW / 2f + 2f, PanelGameTKC.mapW / 2f - 2f);
-			float num2 = UnityEngine.Random.Range(-PanelGameTKC.mapH / 2f + 2f, PanelGameTKC.mapH / 2f - 2f);
-			this.onTouch(new Vector3(num, num2, 0f));
+			float targetX = UnityEngine.Random.Range(-PanelGameTKC.mapW / 2f + 2f, PanelGameTKC.mapW / 2f - 2f);
+			float targetY = UnityEngine.Random.Range(-PanelGameTKC.mapH / 2f + 2f, PanelGameTKC.mapH / 2f - 2f);
+			this.onTouch(new Vector3(targetX, targetY, 0f));
 		});
 	}
 
@@ -108,46 +108,45 @@ public class AwardTKC : MonoBehaviour
 	private void onTouch(Vector3 touchPoint)
 	{
 		this.timer.transform.DOKill(false);
-		Vector2 vector = touchPoint - base.transform.position;
-		float num = Vector2.Angle(vector, Vector2.up);
-		float num2 = 0f;
+		Vector2 direction = touchPoint - transform.position;
+		float angle = Vector2.Angle(direction, Vector2.up);
+		float duration = 0f;
 		if (touchPoint.x > this.body.transform.position.x)
 		{
-			num = 0f - num;
+			angle = -angle;
 		}
-		float num3 = num;
+		float angle360 = angle;
 		// The angle is mapped into 0..360 to match localEulerAngles.z before the two arc lengths
 		// are compared.
-		if (num <= 0f)
+		if (angle <= 0f)
 		{
-			num3 = 360f + num;
-			float a = Mathf.Abs(num3 - this.body.transform.localEulerAngles.z);
-			float num4 = 360f - num3 + this.body.transform.localEulerAngles.z;
-			num2 = ((!(a <= num4)) ? (num4 / 180f * 0.5f) : (a / 180f * 0.5f));
+			angle360 = 360f + angle;
+			float arc = Mathf.Abs(angle360 - this.body.transform.localEulerAngles.z);
+			float otherArc = 360f - angle360 + this.body.transform.localEulerAngles.z;
+			duration = (arc <= otherArc) ? (arc / 180f * 0.5f) : (otherArc / 180f * 0.5f);
 		}
 		else
 		{
-			float a2 = Mathf.Abs(num3 - this.body.transform.localEulerAngles.z);
-			float num5 = 360f - this.body.transform.localEulerAngles.z + num3;
-			num2 = ((!(a2 <= num5)) ? (num5 / 180f * 0.5f) : (a2 / 180f * 0.5f));
+			float arc = Mathf.Abs(angle360 - this.body.transform.localEulerAngles.z);
+			float otherArc = 360f - this.body.transform.localEulerAngles.z + angle360;
+			duration = (arc <= otherArc) ? (arc / 180f * 0.5f) : (otherArc / 180f * 0.5f);
 		}
-		Vector2 vector2 = vector.normalized * this.shipSpeed;
-		this.body.velocity = vector2;
+		this.body.velocity = direction.normalized * this.shipSpeed;
 		this.body.transform.DOKill(false);
-		this.body.transform.DOLocalRotate(new Vector3(0f, 0f, num), num2).SetSpeedBased(false).OnUpdate(delegate
+		this.body.transform.DOLocalRotate(new Vector3(0f, 0f, angle), duration).SetSpeedBased(false).OnUpdate(delegate
 		{
 		})
 			.OnComplete(delegate
 			{
 				// The next random retarget is armed only when the turn finishes, so turning and
 				// the timer never overlap.
-				this.reflesh();
+				this.refresh();
 			});
 	}
 
 	private void onBox()
 	{
-		UnityEngine.Object.Destroy(base.gameObject);
+		Destroy(gameObject);
 	}
 
 	/// <summary>
@@ -156,23 +155,23 @@ public class AwardTKC : MonoBehaviour
 	/// </summary>
 	public void getFree()
 	{
-		if (PlayerPrefs.GetInt("tkc_ship" + base.gameObject.name.Substring(5, 1), 0) == 1)
+		if (PlayerPrefs.GetInt("tkc_ship" + gameObject.name.Substring(5, 1), 0) == 1)
 		{
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 			return;
 		}
 		TKC.AudioManagerScript.getInstance().playNewShip();
-		PanelGameTKC.award = base.gameObject;
-		PlayerPrefs.SetInt("tkc_ship" + base.gameObject.name.Substring(5, 1), 1);
+		PanelGameTKC.award = gameObject;
+		PlayerPrefs.SetInt("tkc_ship" + gameObject.name.Substring(5, 1), 1);
 		this.isActivity = false;
 		this.timer.transform.DOKill(false);
-		base.transform.DOKill(false);
+		transform.DOKill(false);
 		// Reparented under the main camera at local z 8 so the celebration shows centred wherever
 		// the camera is.
-		base.transform.parent = Camera.main.transform;
-		base.transform.localPosition = new Vector3(0f, 0f, 8f);
-		base.transform.localEulerAngles = Vector3.zero;
-		base.GetComponent<BoxCollider>().enabled = false;
+		transform.parent = Camera.main.transform;
+		transform.localPosition = new Vector3(0f, 0f, 8f);
+		transform.localEulerAngles = Vector3.zero;
+		GetComponent<BoxCollider>().enabled = false;
 		this.body.Sleep();
 		this.bg.SetActive(true);
 		this.bodyGO.transform.localScale = Vector3.zero;
@@ -188,29 +187,25 @@ public class AwardTKC : MonoBehaviour
 		});
 		this.an1.SetActive(true);
 		this.an2.SetActive(true);
-		Transform[] componentsInChildren = base.GetComponentsInChildren<Transform>(true);
-		Transform[] array = componentsInChildren;
-		foreach (Transform transform in array)
+		foreach (Transform child in GetComponentsInChildren<Transform>(true))
 		{
-			if (transform.gameObject.name.Equals("an1") || transform.gameObject.name.Equals("an2") || transform.gameObject.name.Equals("bg"))
+			if (child.gameObject.name.Equals("an1") || child.gameObject.name.Equals("an2") || child.gameObject.name.Equals("bg"))
 			{
 				continue;
 			}
-			if (transform.gameObject.name.Equals("huoyan"))
+			if (child.gameObject.name.Equals("huoyan"))
 			{
-				transform.gameObject.SetActive(false);
+				child.gameObject.SetActive(false);
 			}
-			else if (transform.GetComponent<SpriteRenderer>() != null)
+			else if (child.GetComponent<SpriteRenderer>() != null)
 			{
-				SpriteRenderer component = transform.GetComponent<SpriteRenderer>();
 				// Lifting every sprite and mesh by 35 draws the ship above other scene sprites;
 				// the an1, an2 and bg objects keep their own order.
-				component.sortingOrder += 35;
+				child.GetComponent<SpriteRenderer>().sortingOrder += 35;
 			}
-			else if (transform.GetComponent<MeshRenderer>() != null)
+			else if (child.GetComponent<MeshRenderer>() != null)
 			{
-				MeshRenderer component2 = transform.GetComponent<MeshRenderer>();
-				component2.sortingOrder += 35;
+				child.GetComponent<MeshRenderer>().sortingOrder += 35;
 			}
 		}
 	}
