@@ -83,12 +83,12 @@ namespace TKC
 
 		private void Awake()
 		{
-			UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+			DontDestroyOnLoad(gameObject);
 		}
 
 		public void setListener(bool b)
 		{
-			base.GetComponent<AudioListener>().enabled = b;
+			GetComponent<AudioListener>().enabled = b;
 		}
 
 		/// <summary>
@@ -147,20 +147,20 @@ namespace TKC
 		{
 			// A throwaway source for each call lets clicks overlap; waitToDestroy removes it once
 			// the clip length has passed.
-			AudioSource audioSource = base.gameObject.AddComponent<AudioSource>();
+			AudioSource audioSource = gameObject.AddComponent<AudioSource>();
 			audioSource.clip = this.acButtonNormal;
 			audioSource.reverbZoneMix = 0f;
 			audioSource.Play();
-			base.StartCoroutine(this.waitToDestroy(audioSource));
+			StartCoroutine(this.waitToDestroy(audioSource));
 		}
 
 		public void playOMAButton()
 		{
-			AudioSource audioSource = base.gameObject.AddComponent<AudioSource>();
+			AudioSource audioSource = gameObject.AddComponent<AudioSource>();
 			audioSource.clip = this.acOmaButton;
 			audioSource.reverbZoneMix = 0f;
 			audioSource.Play();
-			base.StartCoroutine(this.waitToDestroy(audioSource));
+			StartCoroutine(this.waitToDestroy(audioSource));
 		}
 
 		public void playPaint(bool b)
@@ -183,11 +183,11 @@ namespace TKC
 
 		public void playReward()
 		{
-			AudioSource audioSource = base.gameObject.AddComponent<AudioSource>();
+			AudioSource audioSource = gameObject.AddComponent<AudioSource>();
 			audioSource.reverbZoneMix = 0f;
 			audioSource.clip = this.acReward;
 			audioSource.Play();
-			base.StartCoroutine(this.waitToDestroy(audioSource));
+			StartCoroutine(this.waitToDestroy(audioSource));
 		}
 
 		public void playLaunch(bool b)
@@ -198,7 +198,7 @@ namespace TKC
 				// the sound instead of stacking it.
 				if (this.m_AudioLaunch == null)
 				{
-					this.m_AudioLaunch = base.gameObject.AddComponent<AudioSource>();
+					this.m_AudioLaunch = gameObject.AddComponent<AudioSource>();
 					this.m_AudioLaunch.reverbZoneMix = 0f;
 					this.m_AudioLaunch.clip = this.acLaunch;
 					this.m_AudioLaunch.Play();
@@ -230,90 +230,90 @@ namespace TKC
 
 		public void playScene()
 		{
-			AudioSource audioSource = base.gameObject.AddComponent<AudioSource>();
+			AudioSource audioSource = gameObject.AddComponent<AudioSource>();
 			audioSource.reverbZoneMix = 0f;
 			audioSource.clip = this.acScene;
 			audioSource.Play();
-			base.StartCoroutine(this.waitToDestroy(audioSource));
+			StartCoroutine(this.waitToDestroy(audioSource));
 		}
 
 		public void playLaji()
 		{
-			AudioSource audioSource = base.gameObject.AddComponent<AudioSource>();
+			AudioSource audioSource = gameObject.AddComponent<AudioSource>();
 			audioSource.reverbZoneMix = 0f;
 			audioSource.clip = this.acLaji;
 			audioSource.Play();
-			base.StartCoroutine(this.waitToDestroy(audioSource));
+			StartCoroutine(this.waitToDestroy(audioSource));
 		}
 
 		public void playMeteorite()
 		{
-			AudioSource audioSource = base.gameObject.AddComponent<AudioSource>();
+			AudioSource audioSource = gameObject.AddComponent<AudioSource>();
 			audioSource.reverbZoneMix = 0f;
 			audioSource.clip = this.acMeteorite;
 			audioSource.Play();
-			base.StartCoroutine(this.waitToDestroy(audioSource));
+			StartCoroutine(this.waitToDestroy(audioSource));
 		}
 
 		public void playBoom()
 		{
-			AudioSource audioSource = base.gameObject.AddComponent<AudioSource>();
+			AudioSource audioSource = gameObject.AddComponent<AudioSource>();
 			audioSource.reverbZoneMix = 0f;
 			audioSource.clip = this.acBoom;
 			audioSource.Play();
-			base.StartCoroutine(this.waitToDestroy(audioSource));
+			StartCoroutine(this.waitToDestroy(audioSource));
 		}
 
 		public void playPortal1()
 		{
-			AudioSource audioSource = base.gameObject.AddComponent<AudioSource>();
+			AudioSource audioSource = gameObject.AddComponent<AudioSource>();
 			audioSource.reverbZoneMix = 0f;
 			audioSource.clip = this.acPortal1;
 			audioSource.Play();
-			base.StartCoroutine(this.waitToDestroy(audioSource));
+			StartCoroutine(this.waitToDestroy(audioSource));
 		}
 
 		public void playPortal2()
 		{
-			AudioSource audioSource = base.gameObject.AddComponent<AudioSource>();
+			AudioSource audioSource = gameObject.AddComponent<AudioSource>();
 			audioSource.reverbZoneMix = 0f;
 			audioSource.clip = this.acPortal2;
 			audioSource.Play();
-			base.StartCoroutine(this.waitToDestroy(audioSource));
+			StartCoroutine(this.waitToDestroy(audioSource));
 		}
 
 		public void playYhy()
 		{
-			AudioSource audioSource = base.gameObject.AddComponent<AudioSource>();
+			AudioSource audioSource = gameObject.AddComponent<AudioSource>();
 			audioSource.reverbZoneMix = 0f;
 			audioSource.clip = this.acYhy;
 			audioSource.Play();
-			base.StartCoroutine(this.waitToDestroy(audioSource));
+			StartCoroutine(this.waitToDestroy(audioSource));
 		}
 
 		public void playNewShip()
 		{
-			AudioSource audioSource = base.gameObject.AddComponent<AudioSource>();
+			AudioSource audioSource = gameObject.AddComponent<AudioSource>();
 			audioSource.reverbZoneMix = 0f;
 			audioSource.clip = this.acNewship;
 			audioSource.Play();
-			base.StartCoroutine(this.waitToDestroy(audioSource));
+			StartCoroutine(this.waitToDestroy(audioSource));
 		}
 
 		public void playSelectColor()
 		{
-			AudioSource audioSource = base.gameObject.AddComponent<AudioSource>();
+			AudioSource audioSource = gameObject.AddComponent<AudioSource>();
 			audioSource.reverbZoneMix = 0f;
 			audioSource.clip = this.acSelectColor;
 			audioSource.Play();
-			base.StartCoroutine(this.waitToDestroy(audioSource));
+			StartCoroutine(this.waitToDestroy(audioSource));
 		}
 
 		public void playBee()
 		{
 			if (this.m_AudioBee == null)
 			{
-				this.m_AudioBee = base.gameObject.AddComponent<AudioSource>();
+				this.m_AudioBee = gameObject.AddComponent<AudioSource>();
 				this.m_AudioBee.reverbZoneMix = 0f;
 				// Random.Range with ints excludes the upper bound, so this chooses 1 or 2 with
 				// equal odds.
@@ -348,7 +348,7 @@ namespace TKC
 			{
 				if (this.m_Audio321 == null)
 				{
-					this.m_Audio321 = base.gameObject.AddComponent<AudioSource>();
+					this.m_Audio321 = gameObject.AddComponent<AudioSource>();
 					this.m_Audio321.reverbZoneMix = 0f;
 					this.m_Audio321.clip = this.ac321;
 					this.m_Audio321.Play();
@@ -367,11 +367,11 @@ namespace TKC
 
 		public void playSuccess()
 		{
-			AudioSource audioSource = base.gameObject.AddComponent<AudioSource>();
+			AudioSource audioSource = gameObject.AddComponent<AudioSource>();
 			audioSource.reverbZoneMix = 0f;
 			audioSource.clip = this.acSuccess;
 			audioSource.Play();
-			base.StartCoroutine(this.waitToDestroy(audioSource));
+			StartCoroutine(this.waitToDestroy(audioSource));
 		}
 
 		public void playEffect(int i)
@@ -429,7 +429,7 @@ namespace TKC
 				}
 				// The Z-scale tween is only a timer set to the clip length; when it ends, playHaha
 				// schedules the next cycle.
-				base.gameObject.transform.DOScaleZ(1f, this.m_AudioEffect.clip.length).OnComplete(delegate
+				gameObject.transform.DOScaleZ(1f, this.m_AudioEffect.clip.length).OnComplete(delegate
 				{
 					this.playHaha();
 				});
@@ -446,8 +446,8 @@ namespace TKC
 		{
 			// Killing the transform tweens first stops a second call from running two loops at
 			// once.
-			base.gameObject.transform.DOKill(false);
-			base.gameObject.transform.DOScaleZ(1f, 15f).OnStepComplete(delegate
+			gameObject.transform.DOKill(false);
+			gameObject.transform.DOScaleZ(1f, 15f).OnStepComplete(delegate
 			{
 				this.hahaLoop();
 			});
@@ -455,7 +455,7 @@ namespace TKC
 
 		public void stopHaha()
 		{
-			base.gameObject.transform.DOKill(false);
+			gameObject.transform.DOKill(false);
 			this.hahaNum = 0;
 		}
 
@@ -464,7 +464,7 @@ namespace TKC
 			// Waits for the clip length; a source with no clip would fail here.
 			yield return new WaitForSeconds(au.clip.length);
 			au.clip = null;
-			UnityEngine.Object.Destroy(au);
+			Destroy(au);
 		}
 
 		private IEnumerator waitToDestroyList(AudioSource au)
@@ -474,7 +474,7 @@ namespace TKC
 			{
 				au.clip = null;
 				this.list.Remove(au);
-				UnityEngine.Object.Destroy(au);
+				Destroy(au);
 			}
 		}
 
@@ -482,7 +482,7 @@ namespace TKC
 		{
 			yield return new WaitForSeconds(au.clip.length + delay);
 			au.clip = null;
-			UnityEngine.Object.Destroy(au);
+			Destroy(au);
 		}
 	}
 }
