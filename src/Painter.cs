@@ -204,8 +204,7 @@ public class Painter : MonoBehaviour {
     private void setColorHand(Vector2 from, Vector2 to) {
         bool hasChanged = false;
         float radius = penWidth;
-        float width2xb = radius * 2;
-        float distanceb = 0.0f;
+        float distance = 0.0f;
         float testRadius = radius + 1;
         // The box grows by radius+1 and is clamped to the texture. Example: from.y 5 and radius 18
         // give 5 - 19 = -14, clamped to 0.
@@ -217,52 +216,51 @@ public class Painter : MonoBehaviour {
         int lengthY = maxY - minY;
         float radiusSqr = radius * radius;
         float testRadiusSqr = (radius + 1) * (radius + 1);
-        Color tranPa = new Color (1, 1, 1, 0);
-        Color[] pixelsb = currentTexture2D.GetPixels(minX, minY, lengthX, lengthY, 0);
-        Vector2 pixelVectorb = new Vector2(minX, minY);
+        Color[] pixels = currentTexture2D.GetPixels(minX, minY, lengthX, lengthY, 0);
+        Vector2 offset = new Vector2(minX, minY);
  
         for (int y = 0; y < lengthY; y++) {
             for (int x = 0; x < lengthX; x++) {
-                Vector2 testPointa = new Vector2(x, y) + pixelVectorb;
-                Vector2 pixelPoint = testPointa + new Vector2 (0.5f, 0.5f);
-                Vector2 pointd = Mathfx.NearestPointStrict(from, to, pixelPoint);
-                distanceb = Vector2.Distance(pixelPoint, pointd);
-                float distsb = (pixelPoint - pointd).sqrMagnitude;
+                Vector2 point = new Vector2(x, y) + offset;
+                Vector2 pixelPoint = point + new Vector2 (0.5f, 0.5f);
+                Vector2 nearest = Mathfx.NearestPointStrict(from, to, pixelPoint);
+                distance = Vector2.Distance(pixelPoint, nearest);
+                float distSqr = (pixelPoint - nearest).sqrMagnitude;
                 // The cheap squared-distance test skips pixels outside radius+1 before computing
                 // the falloff.
-                if (distsb < testRadiusSqr) {
+                if (distSqr < testRadiusSqr) {
                     // The weight is used as a Lerp t, and Lerp clamps t to 0..1, so any weight
                     // above 1 paints at full strength.
-                    distsb = Mathfx.GaussFalloff(distanceb, radius) * 100;
-                    if (distsb > 0) {
+                    distSqr = Mathfx.GaussFalloff(distance, radius) * 100;
+                    if (distSqr > 0) {
 						// Mode priority: eraser over alpha, alpha over colour.
 						if(isEraser){
-							// pixelsb is indexed within the block, while pixelsOrigin covers the
+							// pixels is indexed within the block, while pixelsOrigin covers the
 							// whole texture row by row, so the block offsets are added back.
-							pixelsb[y * lengthX + x] = Color.Lerp(pixelsb[y * lengthX + x],pixelsOrigin[(y+minY) * texWidth + minX + x],distsb);
+							pixels[y * lengthX + x] = Color.Lerp(pixels[y * lengthX + x],pixelsOrigin[(y+minY) * texWidth + minX + x],distSqr);
 							hasChanged = true;
 						}//alpha
 						else if(isAlpha){
-							if(pixelsb[y * lengthX + x].a==0){
-								pixelsb[y * lengthX + x].a=0;
+							if(pixels[y * lengthX + x].a==0){
+								pixels[y * lengthX + x].a=0;
 								hasChanged = true;
 							}else{
 								// Fades alpha towards 0; RGB is left as it is.
-								pixelsb[y * lengthX + x].a = Mathf.Lerp(pixelsb[y * lengthX + x].a,0,distsb);
+								pixels[y * lengthX + x].a = Mathf.Lerp(pixels[y * lengthX + x].a,0,distSqr);
 								hasChanged = true;
 							}
 
 						}
 						else{
-						if (pixelsb[y * lengthX + x].a == 1) {
-							pixelsb[y * lengthX + x] = Color.Lerp(pixelsb[y * lengthX + x],currentColor,distsb);
+						if (pixels[y * lengthX + x].a == 1) {
+							pixels[y * lengthX + x] = Color.Lerp(pixels[y * lengthX + x],currentColor,distSqr);
 							hasChanged = true;
 						}else {
 							// Alpha is kept so colour only tints the pixel and never fills
 							// transparent areas.
-							float tempA=pixelsb[y * lengthX + x].a;
-							pixelsb[y * lengthX + x] = Color.Lerp(pixelsb[y * lengthX + x],currentColor,distsb);
-							pixelsb[y * lengthX + x].a =tempA;
+							float tempA=pixels[y * lengthX + x].a;
+							pixels[y * lengthX + x] = Color.Lerp(pixels[y * lengthX + x],currentColor,distSqr);
+							pixels[y * lengthX + x].a =tempA;
 							hasChanged = true;
 
 						}
@@ -276,12 +274,12 @@ public class Painter : MonoBehaviour {
         // Apply uploads to the GPU; doing it only on change avoids an upload for segments that
         // touched nothing.
         if (hasChanged) {
-            currentTexture2D.SetPixels(minX, minY, lengthX, lengthY, pixelsb, 0);
+            currentTexture2D.SetPixels(minX, minY, lengthX, lengthY, pixels, 0);
             currentTexture2D.Apply();
             //设置当前目标被上色
             targets[currentIndex].IsChangeColor = true;
         }
-        pixelsb = null;
+        pixels = null;
     }
 
 	/// <param name="index">-1全部</param>

@@ -99,14 +99,14 @@ public class PanelObstacleHDC : MonoBehaviour
 										count++;
 								}
 						}
-						originPercent = (double)count / orignColor.Length;
+						originPercent = count / orignColor.Length;
 				}
 				Vector2 pointOnTransform = obs.transform.InverseTransformPoint (hit.point);//回去鼠标点击位置相对现物体的位置
 				// Local units are turned into pixels at 100 per unit, then shifted by half the
 				// texture size so the origin sits at the bottom-left corner; e.g. x = 0.3 on a
 				// 256-wide texture gives 30 + 128 = 158.
-				touchStart.x = (int)(pointOnTransform.x * 100 - -texWidth / 2f);
-				touchStart.y = (int)(pointOnTransform.y * 100 - -texHeight / 2f);
+				touchStart.x = (int)(pointOnTransform.x * 100 + texWidth / 2f);
+				touchStart.y = (int)(pointOnTransform.y * 100 + texHeight / 2f);
 				// Pixel shift for a sprite whose pivot is not centred: a centred pivot of 128 on a
 				// 256-wide texture gives (1 - 1) * 256 / 2 = 0, and a pivot of 0 gives 128.
 				currentOffset.x = (int)((1 - obs.GetComponent<SpriteRenderer> ().sprite.pivot.x / ((float)texWidth / 2)) * texWidth) / 2;
@@ -139,7 +139,7 @@ public class PanelObstacleHDC : MonoBehaviour
 								if (orignColor [i - 1].a < 1)
 										currentOrigin++;
 						}
-						double restPixCount = (double)currentOrigin / (double)pixCount;
+						double restPixCount = currentOrigin / pixCount;
 						// Once 92% or more of the pixels are below full alpha, the obstacle is
 						// removed; pixels that started transparent count toward this share.
 						if (restPixCount >= 0.92f) {
@@ -156,8 +156,8 @@ public class PanelObstacleHDC : MonoBehaviour
 				if (isPaint) {
 						touchPoint = Camera.main.ScreenToWorldPoint (Input.mousePosition);//记录当前鼠标点击位置
 						Vector2 pointOnTransform = obs.transform.InverseTransformPoint (touchPoint);//回去鼠标点击位置相对现物体的位置
-						touchEnd.x = (int)(pointOnTransform.x * 100 - -texWidth / 2f);
-						touchEnd.y = (int)(pointOnTransform.y * 100 - -texHeight / 2f);
+						touchEnd.x = (int)(pointOnTransform.x * 100 + texWidth / 2f);
+						touchEnd.y = (int)(pointOnTransform.y * 100 + texHeight / 2f);
 						//修正端点位置
 						touchEnd.x -= currentOffset.x;
 						touchEnd.y -= currentOffset.y;
@@ -176,7 +176,6 @@ public class PanelObstacleHDC : MonoBehaviour
 		{
 				bool isPix = false;
 				var strokeWidth = penWidth;
-				var diameter = strokeWidth * 2;
 				float distance = 0f;
 				//贴图范围的半径
 				float extend = strokeWidth + 1;
@@ -192,7 +191,6 @@ public class PanelObstacleHDC : MonoBehaviour
 				float penRadiusSqr = strokeWidth * strokeWidth;
 				//范围的平方
 				float extendRadiusSqr = (strokeWidth + 1) * (strokeWidth + 1);
-				Color Xcolor = new Color (1, 1, 1, 0);
 
 				//取出可影响区域内的所有像素
 				Color[] pixels = currentTexture2D.GetPixels (xStart, yStart, boundsWidth, boundsHeight, 0);
