@@ -190,7 +190,7 @@ public class ADControlInterface : MonoBehaviour
             }
 
 
-            StartCoroutine(loadMinGameStreamingAssets(reName.Replace(".unity3d", string.Empty)));
+            StartCoroutine(loadMiniGameStreamingAssets(reName.Replace(".unity3d", string.Empty)));
         }
         else
         {
@@ -202,11 +202,11 @@ public class ADControlInterface : MonoBehaviour
             int si = reName.LastIndexOf('/');
             string sceneName = reName.Substring(si + 1);
             sceneName = sceneName.Replace(".unity3d", string.Empty);
-            StartCoroutine(loadMinGamePath(reName, sceneName));
+            StartCoroutine(loadMiniGamePath(reName, sceneName));
         }
     }
 
-    IEnumerator loadMinGameStreamingAssets(string sceneName)
+    IEnumerator loadMiniGameStreamingAssets(string sceneName)
     {
         string PathURL = string.Empty;
 
@@ -250,7 +250,7 @@ public class ADControlInterface : MonoBehaviour
 		www.Dispose();
     }
 
-    IEnumerator loadMinGamePath(string path, string sceneName)
+    IEnumerator loadMiniGamePath(string path, string sceneName)
     {
         WWW www = new WWW(path);
 

@@ -112,11 +112,11 @@ public class LjTKC : MonoBehaviour {
 					// Vector2.Angle is unsigned, 0 to 180, so the sign is taken from x: a target
 					// to the right gives a negative z rotation, turning the arrow clockwise from
 					// up.
-					var temp = Vector2.Angle (direction, Vector2.up);
+					var angle = Vector2.Angle (direction, Vector2.up);
 					if (end.x > start.x) {
-						temp = -temp;
+						angle = -angle;
 					}
-					currentArrow.transform.localEulerAngles = new Vector3 (0, 0, temp);
+					currentArrow.transform.localEulerAngles = new Vector3 (0, 0, angle);
 					
 					
 			}
@@ -160,10 +160,10 @@ public class LjTKC : MonoBehaviour {
 		GetComponent<tk2dSprite> ().SetSprite ("tkc_laji_" + Random.Range (1, 42));
 		sortorder = GetComponent<tk2dSprite> ().SortingOrder;
 		// 旋转
-		var tempInt = Random.Range (1, 100);
+		var roll = Random.Range (1, 100);
 		// Values 70 to 99 of 1 to 99 give a spin in about 30 percent of cases; otherwise the item
 		// only gets a fixed random angle.
-		if (tempInt >= 70) {
+		if (roll >= 70) {
 			if (Random.Range (1, 3) >= 2) {
 				transform.DOLocalRotate (new Vector3 (0, 0, 360), Random.Range (8f, 13f), RotateMode.FastBeyond360).SetLoops (-1);
 			}else{
@@ -197,8 +197,8 @@ public class LjTKC : MonoBehaviour {
 		transform.localScale = new Vector3(saveScale, saveScale,1);
 		GetComponent<tk2dSprite>().SetSprite("tkc_laji_" + Random.Range(1, 42));
 		sortorder = -20;
-		var tempInt = Random.Range(1, 100);
-		if(tempInt >= 70){
+		var roll = Random.Range(1, 100);
+		if(roll >= 70){
 			transform.localEulerAngles = new Vector3(0,0,0);
 			if(Random.Range(1,3)>=2){
 				transform.DOLocalRotate(new Vector3(0, 0, 360), Random.Range(8f, 13f), RotateMode.FastBeyond360).SetLoops(-1);
@@ -224,7 +224,7 @@ public class LjTKC : MonoBehaviour {
 		transform.DOKill();
 		// 计算自身到target的距离
 		maxDis = Vector2.Distance(target.transform.position, transform.position);
-		currentScale = transform.transform.localScale.x;
+		currentScale = transform.localScale.x;
 		this.abser = abser;
 		gameObject.GetComponent<MeshRenderer>().sortingOrder = sortOrder;
 		gameObject.name = "laji_destination";

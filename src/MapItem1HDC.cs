@@ -79,7 +79,7 @@ public class MapItem1HDC : MapItemBaseHDC
 			// The trigger collider is turned off so the shark cannot fire again mid-sequence; it
 			// is only turned back on once the ship has resurfaced.
 			item.GetComponent<BoxCollider2D> ().enabled = false;
-			shark.transform.position = ship.gameObject.transform.position + new Vector3 (0, 0, 0);
+			shark.transform.position = ship.gameObject.transform.position;
 
 			for (int i=1; i<=pipaos.Length; i++) {
 				pipaos[i-1].SetActive(false);

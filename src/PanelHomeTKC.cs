@@ -83,10 +83,10 @@ public class PanelHomeTKC : MonoBehaviour
         buttonIcon.SetActive(true);
         // Fits the sprite into a 97-unit square whatever its texture size, e.g. a 194x97 texture
         // gives a scale of 0.5 by 1.
-        float scale_sprite = 97f / sprite.texture.width;
-        float scale_texture = 97f / sprite.texture.height;
+        float scaleX = 97f / sprite.texture.width;
+        float scaleY = 97f / sprite.texture.height;
         buttonIcon.transform.Find("sprite").GetComponent<SpriteRenderer>().sprite = sprite;
-        buttonIcon.transform.Find("sprite").transform.localScale = new Vector3(scale_sprite, scale_texture, 1);
+        buttonIcon.transform.Find("sprite").transform.localScale = new Vector3(scaleX, scaleY, 1);
     }
 
     private void onMiniGame(string str)
@@ -143,10 +143,10 @@ public class PanelHomeTKC : MonoBehaviour
            Sprite icon = obs[0] as Sprite;
            buttonIcon.SetActive(true);
            // Same fitting as onIconShow, but into a 99-unit square.
-           float scale_sprite = 99f / icon.texture.width;
-           float scale_texture = 99f / icon.texture.height;
+           float scaleX = 99f / icon.texture.width;
+           float scaleY = 99f / icon.texture.height;
            buttonIcon.transform.Find("sprite").GetComponent<SpriteRenderer>().sprite = icon;
-           buttonIcon.transform.Find("sprite").transform.localScale = new Vector3(scale_sprite, scale_texture, 1);
+           buttonIcon.transform.Find("sprite").transform.localScale = new Vector3(scaleX, scaleY, 1);
 
         }
 

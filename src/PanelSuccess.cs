@@ -33,25 +33,22 @@ public class PanelSuccess : MonoBehaviour {
 	public void init(GAMETYPE gt,panelClose cb) {
 		this.gt = gt;
 		if (gt == GAMETYPE.HDC) {
-			int maa = 1;
 			// Unlocks the map after the current one, capped at 6: map 3 unlocks map 4, while maps
 			// 5 and 6 both unlock map 6.
-			maa = ExchangeHDC.mapNum+1;
-			if (maa>=7) maa = 6;
-			PlayerPrefs.SetInt("hdc_map"+maa,1);
+			int nextMap = ExchangeHDC.mapNum+1;
+			if (nextMap>=7) nextMap = 6;
+			PlayerPrefs.SetInt("hdc_map"+nextMap,1);
 
-			int mab = 1;
-			mab = ExchangeHDC.mapNum+1;
-			if (mab>=7) mab = 6;
-			PlayerPrefs.SetInt("hdc_ship"+mab,1);
+			int nextShip = ExchangeHDC.mapNum+1;
+			if (nextShip>=7) nextShip = 6;
+			PlayerPrefs.SetInt("hdc_ship"+nextShip,1);
 			UnityControl.Statistics("finish_hdc","map"+ExchangeHDC.mapNum);
 
 			UnityControl.SendShowTableScreen(HDC.TableScreenEnum.SUCCESS.ToString());
 		} else if (gt == GAMETYPE.TKC) {
-			int ma = 1;
-			ma = ExchangeTKC.mapNum+1;
-			if (ma>=7) ma = 6;
-			PlayerPrefs.SetInt("tkc_map"+ma,1);
+			int nextMap = ExchangeTKC.mapNum+1;
+			if (nextMap>=7) nextMap = 6;
+			PlayerPrefs.SetInt("tkc_map"+nextMap,1);
 			UnityControl.Statistics("finish_tkc","map"+ExchangeTKC.mapNum);
 			UnityControl.SendShowTableScreen(TKC.TableScreenEnum.SUCCESS.ToString());
 		}

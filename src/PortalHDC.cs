@@ -127,7 +127,6 @@ public class PortalHDC : MonoBehaviour {
 		}
 		//停止检测
 		isArrow = false;
-		Transform temp = ship.transform.parent;
 		float scale = ship.transform.localScale.y;
 		// Parenting the ship to the spinning "t" child makes it swirl into the ring while it
 		// shrinks to zero.
@@ -179,7 +178,6 @@ public class PortalHDC : MonoBehaviour {
 			Messenger.Broadcast<bool> ("onArrow", false);
 		}
 		HDC.AudioManagerScript.getInstance().playPortal1 ();
-		Transform temp = ship.transform.parent;
 		float scale = ship.transform.localScale.y;
 		ship.transform.parent = portalOut.transform.Find ("t");//依附效果
 		ship.transform.DOLocalMove (new Vector3 (0, 0, ship.transform.localPosition.z), 1,false);

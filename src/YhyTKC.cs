@@ -99,7 +99,7 @@ public class YhyTKC : MonoBehaviour {
         // Stops running tweens so they do not fight the per-frame movement.
         transform.DOKill(false);
         maxDis = Vector2.Distance(target.transform.position, this.transform.position);
-        currentScale = this.transform.transform.localScale.x;
+        currentScale = this.transform.localScale.x;
         transform.Find ("yhy").GetComponent<MeshRenderer>().sortingOrder = sortOrder ;
 		this.target = target;
 		isTarget = true;

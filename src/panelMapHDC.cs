@@ -472,8 +472,8 @@ public class panelMapHDC : MonoBehaviour {
 	{
         // Play time is counted in whole seconds since init, truncated, e.g. 83.7 seconds records
         // 83.
-        int num = (int)(Time.time - StartTime);
-        UnityControl.StatisticsTime("time_hdc", "map" + ExchangeHDC.mapNum, num);
+        int seconds = (int)(Time.time - StartTime);
+        UnityControl.StatisticsTime("time_hdc", "map" + ExchangeHDC.mapNum, seconds);
         // Obstacles are disposed on every way out of the level: success, home after success and
         // quit.
         for (int i = 1; i <= obs.Length; i++)
