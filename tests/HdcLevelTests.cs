@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 12 to 16: hdc_play1 as example/LevelsHdc.cs builds it, boat 1 sailing under the stand-in's physics.
+/// <summary>The level hdc_play1 as example/LevelsHdc.cs builds it, boat 1 sailing under the stand-in's physics.
 /// Seed 1 turns the map by 0 (entry at the left, the boat sails right along y -3), 2 by -90, 3 by 90, 13 by 180.</summary>
 [Collection("Game")]
 public class HdcLevelTests

@@ -6,7 +6,7 @@ using Xunit;
 using static HdcLevelTests;
 using Object = UnityEngine.Object;
 
-/// <summary>Job 15 for the scenery hdc_play1 does not hold: MapItem2HDC to MapItem6HDC, built here in place of its
+/// <summary>The scenery hdc_play1 does not hold: MapItem2HDC to MapItem6HDC, built here in place of its
 /// MapItem1HDC (every field a sprite with an animator under two holders, the tapped ones buttons), on a map turned by 180
 /// (seed 13) where the camera stays still for the first 3 s.</summary>
 [Collection("Game")]

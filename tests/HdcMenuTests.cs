@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 8 to 11: HDC home, boat choice, painting, map choice and loading.</summary>
+/// <summary>HDC home, boat choice, painting, map choice and loading.</summary>
 [Collection("Game")]
 public class HdcMenuTests
 {

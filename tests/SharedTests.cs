@@ -7,7 +7,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 2 to 6: keys and lock, exit and loading panels, rest reminder, phone side, mini game.</summary>
+/// <summary>Keys and lock, exit and loading panels, rest reminder, phone side, mini game.</summary>
 [Collection("Game")]
 public class SharedTests
 {

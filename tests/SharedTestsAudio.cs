@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 7: the three audio managers and their ItselfAudio.</summary>
+/// <summary>The three audio managers and their ItselfAudio.</summary>
 [Collection("Game")]
 public class SharedTestsAudio
 {

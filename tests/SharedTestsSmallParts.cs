@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 23: the small parts, in a level as a scene would hold them.</summary>
+/// <summary>The small parts, in a level as a scene would hold them.</summary>
 [Collection("Game")]
 public class SharedTestsSmallParts
 {
