@@ -8,7 +8,7 @@ public class PanelExit : MonoBehaviour
     public GameObject pTop;
     public GameObject bg;
 
-    private GameObject callback;
+    private GameObject caller;
 
     public string type;
 
@@ -28,7 +28,7 @@ public class PanelExit : MonoBehaviour
 
     private void setCurrentGO()
     {
-        callback = keyMonitor.getInstance().CurrentReceiver;
+        caller = keyMonitor.getInstance().CurrentReceiver;
 
         keyMonitor.getInstance().CurrentReceiver = gameObject;
     }
@@ -126,7 +126,7 @@ public class PanelExit : MonoBehaviour
             TKC.AudioManagerScript.getInstance().playOMAButton();
         }
 
-        keyMonitor.getInstance().CurrentReceiver = callback;
+        keyMonitor.getInstance().CurrentReceiver = caller;
         Destroy(gameObject);
         if (CallBack != null)
         {
@@ -148,7 +148,7 @@ public class PanelExit : MonoBehaviour
             TKC.AudioManagerScript.getInstance().playOMAButton();
         }
        
-        keyMonitor.getInstance().CurrentReceiver = callback;
+        keyMonitor.getInstance().CurrentReceiver = caller;
         if (CallBack != null)
         {
             CallBack("quit");

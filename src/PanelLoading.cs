@@ -6,7 +6,7 @@ public class PanelLoading : MonoBehaviour
     public GameObject pLeft;
     public GameObject pTop;
 
-    private GameObject callback;
+    private GameObject caller;
 
     public delegate void panelClose(string para);
     public event panelClose CallBack;
@@ -30,7 +30,7 @@ public class PanelLoading : MonoBehaviour
 
     private void setCurrentGO()
     {
-        callback = keyMonitor.getInstance().CurrentReceiver;
+        caller = keyMonitor.getInstance().CurrentReceiver;
 
         keyMonitor.getInstance().CurrentReceiver = gameObject;
     }
@@ -82,7 +82,7 @@ public class PanelLoading : MonoBehaviour
     {
         SendCloseNative("loading", "close");
 
-        keyMonitor.getInstance().CurrentReceiver = callback;
+        keyMonitor.getInstance().CurrentReceiver = caller;
 
         if (CallBack != null)
         {
